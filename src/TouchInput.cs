@@ -29,15 +29,15 @@ public class TouchInput : MonoBehaviour {
 
 			if(Input.GetTouch(0).phase == TouchPhase.Began) {
 				start = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
-				// Adding 0.5 then casting rounds to the nearest whole tile only for positive
-				// coordinates; a cast cuts toward zero, so -0.7 becomes 0.
-				start.x = (int)(start.x + 0.5f);
-				start.y = (int)(start.y + 0.5f);
+				// Adding 0.5 and taking the floor rounds to the nearest whole tile, for negative
+				// coordinates too.
+				start.x = (float)Math.Floor(start.x + 0.5f);
+				start.y = (float)Math.Floor(start.y + 0.5f);
 
 			} else if (Input.GetTouch(0).phase == TouchPhase.Moved) {
 				Vector2 moveTo = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
-				moveTo.x = (int)(moveTo.x + 0.5f);
-				moveTo.y = (int)(moveTo.y + 0.5f);
+				moveTo.x = (float)Math.Floor(moveTo.x + 0.5f);
+				moveTo.y = (float)Math.Floor(moveTo.y + 0.5f);
 				// A swipe of one tile or more flags the neighbour and sets start again, so a long
 				// drag makes one move per tile crossed, not one big jump.
 				if (Math.Abs(start.x - moveTo.x) >= 1){
@@ -45,8 +45,8 @@ public class TouchInput : MonoBehaviour {
 					Core.Direction dir = number < 0 ? Core.Direction.LEFT : Core.Direction.RIGHT;
 					game.FlagNeighbour (dir, TileFlag.OPEN);
 					start = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
-					start.x = (int)(start.x + 0.5f);
-					start.y = (int)(start.y + 0.5f);
+					start.x = (float)Math.Floor(start.x + 0.5f);
+					start.y = (float)Math.Floor(start.y + 0.5f);
 				}
 				// This test uses the start that may have just been reset above, so a diagonal drag
 				// can give a horizontal move and then a vertical one in the same frame.
@@ -55,8 +55,8 @@ public class TouchInput : MonoBehaviour {
 					Core.Direction dir = number < 0 ? Core.Direction.DOWN : Core.Direction.UP;
 					game.FlagNeighbour (dir, TileFlag.OPEN);
 					start = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
-					start.x = (int)(start.x + 0.5f);
-					start.y = (int)(start.y + 0.5f);
+					start.x = (float)Math.Floor(start.x + 0.5f);
+					start.y = (float)Math.Floor(start.y + 0.5f);
 				}
 			}
 		}

@@ -36,6 +36,14 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void AOneTileDragAtTheLeftEdgeMovesTheHead () {
+		Player player = StartLevelOne ();
+		int y = 240 + (int)((game.maze.StartY - 4) * Play.tilePixels);
+		player.Command ("drag 52 " + y + " 98 " + y);
+		Assert.Equal (1, game.headX);
+	}
+
+	[Fact]
 	public void AnUpgradeButtonOpensTheTilesOfTheNextRunOnly () {
 		game.SelectUpgrade (1);
 		game.LoadLevel (1);
