@@ -137,8 +137,8 @@ public class UIManagerScript : MonoBehaviour {
 		try {
 			if (pageLock == 0){
 				if (Input.touchCount > 0){
-					// Movement adds up across frames, so slow drags still reach the threshold;
-					// upward movement goes to the next page.
+					// Movement adds up across the frames of one touch, so slow drags still reach the
+					// threshold; upward movement goes to the next page.
 					swipeDistance += Input.GetTouch (0).deltaPosition.y;
 					if (Math.Abs (swipeDistance) >= minSwipeDistance) {
 						// The page is held between 1 and levels.Count, so a swipe past either end
@@ -150,6 +150,9 @@ public class UIManagerScript : MonoBehaviour {
 						// blocking new swipes and level loads.
 						pageLock += Time.deltaTime;
 					}
+				} else {
+					// A frame without a touch ends it, so separate taps don't add up.
+					swipeDistance = 0;
 				}
 			} else if (pageLock > 0){
 				pageLock += Time.deltaTime;

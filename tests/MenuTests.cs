@@ -76,6 +76,8 @@ public class MenuTests {
 		Assert.DoesNotContain ("level1 ", player.Screen ());
 		Assert.Contains ("normalModeButton \"Normaler Modus\" shown", player.Screen ());
 		player.Command ("tap normalModeButton");
+		player.Command ("drag 400 100 400 106");
+		player.Command ("drag 400 100 400 106");
 		player.Command ("tap level1");
 		Assert.StartsWith ("scene 2", player.Screen ());
 		Assert.True (game.Running);
