@@ -25,11 +25,11 @@ public class OldTileManager : MonoBehaviour {
 		if (moving) {
 			// Moves a fixed 0.5 units each frame, so the speed depends on frame rate; wayStart
 			// moves the other way.
-			tileParent.transform.Translate(new Vector3(-0.5f, 0, 0));
-			borderParent.transform.Translate(new Vector3(-0.5f, 0, 0));
-			wayStart.transform.Translate(new Vector3(0.5f, 0, 0));
-			currentTileParent.transform.Translate(new Vector3(-0.5f, 0, 0));
-			currentBorderParent.transform.Translate(new Vector3(-0.5f, 0, 0));
+			tileParent.transform.Translate(new Vector3(-movementSpeed, 0, 0));
+			borderParent.transform.Translate(new Vector3(-movementSpeed, 0, 0));
+			wayStart.transform.Translate(new Vector3(movementSpeed, 0, 0));
+			currentTileParent.transform.Translate(new Vector3(-movementSpeed, 0, 0));
+			currentBorderParent.transform.Translate(new Vector3(-movementSpeed, 0, 0));
 			distanceToMove -= movementSpeed;
 
 			// The step is taken before this check, so the total shift can pass distanceX by up to
@@ -48,30 +48,30 @@ public class OldTileManager : MonoBehaviour {
 	{
 		//delete all previous tiles
 		while (tileParent.transform.childCount > 0) {
-			GameObject childTransform = tileParent.transform.GetChild(0).gameObject;
+			GameObject child = tileParent.transform.GetChild(0).gameObject;
 			// Unparenting first drops childCount right away, so the loop ends; Destroy alone
 			// happens later in the frame and the loop would never finish.
-			childTransform.transform.parent = null;
-			Destroy(childTransform);
+			child.transform.parent = null;
+			Destroy(child);
 		}
 
 		while (borderParent.transform.childCount > 0) {
-			GameObject childTransform = borderParent.transform.GetChild(0).gameObject;
-			childTransform.transform.parent = null;
-			Destroy(childTransform);
+			GameObject child = borderParent.transform.GetChild(0).gameObject;
+			child.transform.parent = null;
+			Destroy(child);
 		}
 
 		//get the current tile parent
-		GameObject currentObj = GameObject.Find("Tiles").gameObject;
+		GameObject currentObj = GameObject.Find("Tiles");
 		while (currentObj.transform.childCount > 0) {
 			// Reparenting takes the child out of the source, so index 0 always points at the next
 			// child that is left.
-			currentObj.transform.GetChild(0).transform.parent = tileParent.transform;
+			currentObj.transform.GetChild(0).parent = tileParent.transform;
 		}
 
-		currentObj = GameObject.Find("Border").gameObject;
+		currentObj = GameObject.Find("Border");
 		while (currentObj.transform.childCount > 0) {
-			currentObj.transform.GetChild(0).transform.parent = borderParent.transform;
+			currentObj.transform.GetChild(0).parent = borderParent.transform;
 		}
 
 		if (wayStart == null) {

@@ -36,10 +36,6 @@ namespace UnityEngine {
 			scene.Add (this);
 		}
 
-		public GameObject gameObject {
-			get { return this; }
-		}
-
 		public bool activeInHierarchy {
 			get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
