@@ -174,17 +174,17 @@ public class UIManagerScript : MonoBehaviour {
 		Debugging.Log("init buttons");
 		List<ILevel> levelsList = new List<ILevel>(game.GetAllLevels());
 		
-		for (int levelLevel = 0; levelLevel < levels.Count; levelLevel++) {
+		for (int page = 0; page < levels.Count; page++) {
 
-			Animator animator = levels[levelLevel];
+			Animator animator = levels[page];
 			Button[] buttons = animator.GetComponentsInChildren<Button>();
-			levelButtons[levelLevel] = new GameObject[buttons.Length];
+			levelButtons[page] = new GameObject[buttons.Length];
 
 			for (int i = 0; i < buttons.Length; i++) {
 				Button button = buttons[i];
 				// Each page is expected to have the same number of buttons and there must be
 				// enough levels, or the list index goes out of range.
-				int levelId = levelsList[levelLevel * buttons.Length + i].GetId();
+				int levelId = levelsList[page * buttons.Length + i].GetId();
 				Text text = button.transform.GetComponentInChildren<Text>();
 
 				text.text = levelId.ToString();
@@ -192,7 +192,7 @@ public class UIManagerScript : MonoBehaviour {
 				button.onClick.AddListener(() => LoadLevel(levelId));
 				button.gameObject.SetActive(false);
 
-				levelButtons[levelLevel][i] = button.gameObject;
+				levelButtons[page][i] = button.gameObject;
 			}
 		}
 	}
