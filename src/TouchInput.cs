@@ -41,8 +41,7 @@ public class TouchInput : MonoBehaviour {
 				// A swipe of one tile or more flags the neighbour and sets start again, so a long
 				// drag makes one move per tile crossed, not one big jump.
 				if (Math.Abs(start.x - moveTo.x) >= 1){
-					int number = (int)(moveTo.x - start.x);
-					Core.Direction dir = number < 0 ? Core.Direction.LEFT : Core.Direction.RIGHT;
+					Core.Direction dir = moveTo.x - start.x < 0 ? Core.Direction.LEFT : Core.Direction.RIGHT;
 					game.FlagNeighbour (dir, TileFlag.OPEN);
 					start = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
 					start.x = (float)Math.Floor(start.x + 0.5f);
@@ -51,8 +50,7 @@ public class TouchInput : MonoBehaviour {
 				// This test uses the start that may have just been reset above, so a diagonal drag
 				// can give a horizontal move and then a vertical one in the same frame.
 				if (Math.Abs(start.y - moveTo.y) >= 1) {
-					int number = (int)(moveTo.y - start.y);
-					Core.Direction dir = number < 0 ? Core.Direction.DOWN : Core.Direction.UP;
+					Core.Direction dir = moveTo.y - start.y < 0 ? Core.Direction.DOWN : Core.Direction.UP;
 					game.FlagNeighbour (dir, TileFlag.OPEN);
 					start = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
 					start.x = (float)Math.Floor(start.x + 0.5f);
