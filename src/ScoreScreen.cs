@@ -24,7 +24,7 @@ public class ScoreScreen : MonoBehaviour {
 		timeNeeded = score.TimeNeeded;
 		foundCoins = score.FoundCoins;
 		foundBestPath = score.FoundBestPath;
-		foundAdequatePath = score.FoundAdequatPath;
+		foundAdequatePath = score.FoundAdequatePath;
 
 		// One star each for the chest, an adequate path and the best path, giving 0 to 3; coins
 		// and time do not count.

@@ -129,7 +129,7 @@ public class GameTests {
 			game.FlagNeighbour (direction, TileFlag.OPEN);
 			IScore score = game.GetCurrentScore ();
 			Assert.True (score.Failed && game.Finished);
-			Assert.False (score.FoundBestPath || score.FoundAdequatPath);
+			Assert.False (score.FoundBestPath || score.FoundAdequatePath);
 			Assert.False (game.GetAllLevels ().ElementAt (1).Unlocked ());
 		}
 	}
@@ -163,7 +163,7 @@ public class GameTests {
 			Play.Walk (game, Maze.Width - 1, game.maze.ExitY);
 			IScore score = game.GetCurrentScore ();
 			Assert.False (score.FoundBestPath);
-			Assert.Equal (detour == 1, score.FoundAdequatPath);
+			Assert.Equal (detour == 1, score.FoundAdequatePath);
 			Assert.True (game.GetAllLevels ().ElementAt (1).Unlocked ());
 		}
 	}

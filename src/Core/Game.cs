@@ -202,7 +202,7 @@ namespace Core {
 				TimeNeeded = (DateTime.Now - startTime).TotalSeconds,
 				FoundCoins = foundCoins,
 				FoundBestPath = !failed && moves == fewest,
-				FoundAdequatPath = !failed && moves <= 1.5 * fewest
+				FoundAdequatePath = !failed && moves <= 1.5 * fewest
 			};
 			scores.Add (currentScore);
 			coins += foundCoins;

@@ -9,7 +9,7 @@ namespace Core {
 		double TimeNeeded { get; }
 		int FoundCoins { get; }
 		bool FoundBestPath { get; }
-		bool FoundAdequatPath { get; }
+		bool FoundAdequatePath { get; }
 		int GetTotalScore ();
 		int GetLevelId ();
 	}
@@ -25,7 +25,7 @@ namespace Core {
 		public double TimeNeeded { get; internal set; }
 		public int FoundCoins { get; internal set; }
 		public bool FoundBestPath { get; internal set; }
-		public bool FoundAdequatPath { get; internal set; }
+		public bool FoundAdequatePath { get; internal set; }
 
 		/// <summary>
 		/// 100 for each maze finished, 10 a coin and 50 for the chest.
